@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace VisualisationGenerator
@@ -39,8 +40,8 @@ namespace VisualisationGenerator
 				BeginInvoke(new Action(() => SetProgrammerName(programmerName)));
 				return;
 			}
-			// Replaces the designer title with the resource prefix plus the given name.
-			Text = Properties.Resources.BuildingDialogTitle + programmerName;
+			// Replaces the designer title with the resource text, the given name in place of {0}.
+			Text = string.Format(CultureInfo.CurrentCulture, Properties.Resources.BuildingDialogTitle, programmerName);
 		}
 	}
 }

@@ -575,7 +575,7 @@ namespace VisualisationGenerator
             return null == metaObject ? null : metaObject.Object as IProgrammerDefinition;
         }
 
-        private static string GetNamespace(IProgrammerDefinition programmer)
+        internal static string GetNamespace(IProgrammerDefinition programmer)
         {
             var hook = new CodesysHookImplementation();
             var libContexts = hook.GetLibraryContexts();
