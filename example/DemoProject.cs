@@ -116,7 +116,7 @@ namespace HostExample
             var types = programmer.SegmentItemTypeDefinitions;
             types.Add(SingleItem("Temperature", "REAL", "rTemperature", "Temperature", units: "degC", format: "%.1f"));
             var mode = SingleItem("Mode", "UINT", "eMode", "Mode", enumList: new[] { "Off", "Heat", "Hold", "Cool" });
-            mode.ExcludedEnumerations.Add("Cool");
+            mode.ExcludedEnumerations.Add("Heat");
             types.Add(mode);
             types.Add(SingleItem("Recipe", "UINT", "uiRecipe", "Recipe", textList: "RecipeNames"));
             types.Add(SingleItem("Vent", "BOOL", "xVent", "Vent"));
