@@ -77,6 +77,18 @@ namespace VisualisationGenerator.Tests
             Assert.Equal(objectCount, Host.ObjectCount());
         }
 
+        [Fact]
+        public void LibrariesAlreadyReferencedInAnyVersionAreNotLoadedAgain()
+        {
+            var loader = SystemInstances.Engine.LibraryLoader;
+            loader.LoadLibrary("EPLC Text List, 1.0.0.0 (Example)", project.Handle, DemoProject.ApplicationGuid, false);
+
+            Host.RunSubcommand(Host.CreateCommand(), 1, Host.FillWizard("Mixer", "2", "3", true));
+
+            var expected = new[] { DemoProject.ReferencedProgrammerLibrary, "EPLC Text List, 1.0.0.0 (Example)", "VisuDialogs, * (System)", "Standard, * (System)" };
+            Assert.Equal(expected, loader.GetReferencedLibraries(project.Handle, DemoProject.ApplicationGuid, null, null));
+        }
+
         [Theory]
         [InlineData("", "5", "8", "30", "VisualisationNoNameMessage")]
         [InlineData("1Oven", "5", "8", "30", "InvalidCharactersInNameMessage")]

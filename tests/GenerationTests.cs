@@ -106,7 +106,7 @@ namespace VisualisationGenerator.Tests
         }
 
         [Fact]
-        public void SecondVisualisationWithAllRowsVisibleAndAFontAddsNoScrollBarImagePoolOrLibrary()
+        public void SecondVisualisationWithAllRowsVisibleAndAFontAddsNoScrollBarOrImagePool()
         {
             Host.RunSubcommand(Host.CreateCommand(), 1, Host.FillWizard("Mixer", "2", "3", true, true));
 
@@ -118,7 +118,6 @@ namespace VisualisationGenerator.Tests
             Assert.False(string.IsNullOrEmpty((string)header["FontName"]));
             Assert.Equal(System.Drawing.Color.Black.ToArgb(), header["FontColor"]);
             Assert.Single(Host.Node("Device/Application").Children, node => node.Name == "ArrowImagePool");
-            Assert.Equal(oven.Libraries, SystemInstances.Engine.LibraryLoader.GetReferencedLibraries(SystemInstances.Engine.Projects.PrimaryProject.Handle, DemoProject.ApplicationGuid, null, null));
         }
 
         private static System.Collections.Generic.Dictionary<string, string> Rows(string path)
