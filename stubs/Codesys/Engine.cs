@@ -20,8 +20,9 @@ namespace _3S.CoDeSys.Core
             Projects = new ProjectManager();
             ObjectManager = new ObjectManager();
             StructuredView = new StructuredView(ObjectManager, Projects);
-            DevicesNavigator = new Navigator(ObjectManager, Projects, true);
-            PouNavigator = new Navigator(ObjectManager, Projects, false);
+            DevicesNavigator = new Navigator(StructuredView, true);
+            PouNavigator = new Navigator(StructuredView, false);
+            LibraryLoader = new LibraryLoader(LibraryRepository);
         }
 
         public ProjectManager Projects { get; }
@@ -36,7 +37,7 @@ namespace _3S.CoDeSys.Core
 
         public LibraryRepository LibraryRepository { get; } = new LibraryRepository();
 
-        public LibraryLoader LibraryLoader { get; } = new LibraryLoader();
+        public LibraryLoader LibraryLoader { get; }
 
         public MessageService MessageService { get; } = new MessageService();
     }

@@ -59,6 +59,12 @@ namespace _3S.CoDeSys.LibManObject
     public sealed class LibraryLoader : ILibraryLoader6
     {
         private readonly Dictionary<Tuple<int, Guid>, List<string>> references = new Dictionary<Tuple<int, Guid>, List<string>>();
+        private readonly LibraryRepository repository;
+
+        public LibraryLoader(LibraryRepository repository)
+        {
+            this.repository = repository;
+        }
 
         public void LoadPlaceholderLibrary(string placeholderName, string defaultResolution, int projectHandle, Guid applicationGuid, Guid globalGuid, bool systemLibrary)
         {
@@ -67,7 +73,7 @@ namespace _3S.CoDeSys.LibManObject
 
         public void LoadLibrary(string libraryName, int projectHandle, Guid applicationGuid, bool systemLibrary)
         {
-            if (_3S.CoDeSys.Core.SystemInstances.Engine.LibraryRepository.Libraries.All(library => library.DisplayName != libraryName))
+            if (repository.Libraries.All(library => library.DisplayName != libraryName))
             {
                 throw new ArgumentException("Library " + libraryName + " is not installed.", nameof(libraryName));
             }

@@ -381,31 +381,19 @@ namespace _3S.CoDeSys.NavigatorControl
     /// </summary>
     public sealed class Navigator : INavigatorControl
     {
-        private readonly ObjectManager objectManager;
-        private readonly ProjectManager projects;
+        private readonly IStructuredView structuredView;
         private readonly bool devices;
 
-        public Navigator(ObjectManager objectManager, ProjectManager projects, bool devices)
+        public Navigator(IStructuredView structuredView, bool devices)
         {
-            this.objectManager = objectManager;
-            this.projects = projects;
+            this.structuredView = structuredView;
             this.devices = devices;
         }
 
-        public ISVNode[] AllSVNodes
-        {
-            get
-            {
-                if (projects.PrimaryProject == null)
-                {
-                    return new ISVNode[0];
-                }
-
-                var roots = objectManager.RootNodes(projects.PrimaryProject.Handle)
-                    .Where(node => typeof(DeviceObject.IDeviceObject).IsAssignableFrom(node.ObjectType) == devices);
-                return roots.SelectMany(WithDescendants).ToArray();
-            }
-        }
+        public ISVNode[] AllSVNodes => structuredView.Children
+            .Where(node => typeof(DeviceObject.IDeviceObject).IsAssignableFrom(node.ObjectType) == devices)
+            .SelectMany(WithDescendants)
+            .ToArray();
 
         private static IEnumerable<ISVNode> WithDescendants(ISVNode node)
         {
