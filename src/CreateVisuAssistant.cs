@@ -540,29 +540,31 @@ namespace VisualisationGenerator
         private static bool LaunchWizard(IProgrammerDefinition programmer, out VisualisationDimensions dimensions, out FontInformation fontInformation)
         {
             // Pop wizard and decide upon some options.
-            var wizard = new NameVisualisationForm(programmer);
-            dimensions = null;
-            fontInformation = null;
-            // Only Cancel aborts; any other dialog result goes on to the Dimensions check.
-            if (DialogResult.Cancel == wizard.ShowDialog())
+            using (var wizard = new NameVisualisationForm(programmer))
             {
-                return false;
-            }
+                dimensions = null;
+                fontInformation = null;
+                // Only Cancel aborts; any other dialog result goes on to the Dimensions check.
+                if (DialogResult.Cancel == wizard.ShowDialog())
+                {
+                    return false;
+                }
 
-            if (wizard.Dimensions == null)
-            {
-                return false;
-            }
+                if (wizard.Dimensions == null)
+                {
+                    return false;
+                }
 
-            dimensions = wizard.Dimensions;
-            // fontInformation stays null for the default font, which CreateVisualisation treats as
-            // UseDefaultFont.
-            if (!wizard.UseDefaultFont)
-            {
-                fontInformation = new FontInformation(wizard.FontName, wizard.FontSize, wizard.NonEnumeratedFontStyle);
-            }
+                dimensions = wizard.Dimensions;
+                // fontInformation stays null for the default font, which CreateVisualisation treats as
+                // UseDefaultFont.
+                if (!wizard.UseDefaultFont)
+                {
+                    fontInformation = new FontInformation(wizard.FontName, wizard.FontSize, wizard.NonEnumeratedFontStyle);
+                }
 
-            return true;
+                return true;
+            }
         }
 
         [CanBeNull]
