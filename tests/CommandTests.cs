@@ -69,9 +69,13 @@ namespace VisualisationGenerator.Tests
         [Fact]
         public void WithoutAFolderTheHostAlertsTheUserAndNothingIsMade()
         {
+            // A namesake folder stands before the programmer.
+            var kiln = new ProgrammerDefinition("Kiln") { SegmentItemTypeDefinitions = { new SegmentItemType("Heat", "REAL") { Items = { new ItemDefinition("rHeat", "Heat", "REAL") } } } };
+            Host.Node("Device/Application").AddObject(Guid.NewGuid(), new _3S.CoDeSys.Core.Objects.FolderObject(), "Kiln", -1);
+            Host.Node("Device/Application").AddObject(Guid.NewGuid(), kiln, "Kiln", -1);
             var objectCount = Host.ObjectCount();
 
-            Host.RunSubcommand(Host.CreateCommand(), 0, Host.FillWizard("Oven", "5", "3", false));
+            Host.RunSubcommand(Host.CreateCommand(), 2, Host.FillWizard("Oven", "1", "3", false));
 
             Assert.Equal(Resources.UnableToCreateVisuFolderMessage, SystemInstances.Engine.MessageService.Messages.Last());
             Assert.Equal(objectCount, Host.ObjectCount());

@@ -6,6 +6,7 @@ using _3S.CoDeSys.Core.LanguageModel;
 using _3S.CoDeSys.Core.Objects;
 using _3S.CoDeSys.LibManObject;
 using _3S.CoDeSys.NavigatorControl;
+using ProgrammerInterface;
 
 namespace CodesysHook
 {
@@ -88,7 +89,7 @@ namespace CodesysHook
 
             return SystemInstances.Engine.ObjectManager.GetAllObjects(handle)
                 .Select(objectGuid => SystemInstances.Engine.ObjectManager.GetObjectToRead(handle, objectGuid))
-                .Where(metaObject => metaObject != null)
+                .Where(metaObject => metaObject != null && metaObject.Object is IProgrammerDefinition)
                 .ToList();
         }
 

@@ -59,10 +59,9 @@ namespace CodesysHook
         bool HasProjectFinishedLoading();
 
         /// <summary>
-        /// Gets every object of the primary project that may be a programmer; callers keep those
-        /// whose Object is a programmer definition.
+        /// Gets the setpoint programmers of the primary project.
         /// </summary>
-        /// <returns>The meta objects, named as their objects.</returns>
+        /// <returns>The meta objects whose Object is a programmer definition.</returns>
         IEnumerable<IMetaObject> GetAllProgrammers();
 
         /// <summary>

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using _3S.CoDeSys.VisualElem;
 
 namespace VisualisationEnhancement
 {
     /// <summary>
     /// Creates frames that show other visualisations, with the parameters handed to them.
     /// </summary>
-    public class FrameCreatorEnhancement : ElementCreatorEnhancement, IAnimatedElementCreator
+    public class FrameCreatorEnhancement : ElementCreatorEnhancement
     {
         public string InvisibleExpression { get => this.Get<string>(); set => this.Set(value); }
-
-        public string DeactivateInputsExpression { get => this.Get<string>(); set => this.Set(value); }
 
         public string AbsoluteMovementX { get => this.Get<string>(); set => this.Set(value); }
 

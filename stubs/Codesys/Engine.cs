@@ -59,11 +59,6 @@ namespace _3S.CoDeSys.Core
             PrimaryProject = new Project(nextHandle++, name);
             return PrimaryProject;
         }
-
-        public void CloseProject()
-        {
-            PrimaryProject = null;
-        }
     }
 
     public sealed class Project

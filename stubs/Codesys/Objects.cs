@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Components;
 using _3S.CoDeSys.Core.Objects;
 
@@ -34,8 +33,6 @@ namespace _3S.CoDeSys.Core.Objects
 
     public interface IMetaObject : IMetaObjectStub
     {
-        int ProjectHandle { get; }
-
         IObject Object { get; }
 
         bool IsToModify { get; }
@@ -239,8 +236,6 @@ namespace _3S.CoDeSys.Core.Objects
             public string Name => stored.Name;
 
             public Type ObjectType => Object.GetType();
-
-            public int ProjectHandle => stored.ProjectHandle;
 
             public IObject Object { get; }
 

@@ -1,6 +1,5 @@
 // Stand-in for the CODESYS host (not the real IDE): text lists with their rows, and image pools with the
 // images added to them.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using _3S.CoDeSys.Core.Components;

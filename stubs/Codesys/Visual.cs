@@ -119,10 +119,6 @@ namespace _3S.CoDeSys.VisualElem
 
     public interface IComboboxIntegerCreator
     {
-        string Textlist { get; set; }
-
-        string Variable { get; set; }
-
         string Invisible { get; set; }
 
         string DeactivateInputs { get; set; }
