@@ -15,8 +15,8 @@ namespace VisualisationGenerator
             SupportedStyles = new Collection<string>();
         }
         
-        // This is the human readable name of the font, including style.
-        // e.g. Arial (16) - Regular
+        // This is the name of the font's family, which its previews and the sample are drawn in.
+        // e.g. Arial
         public string DisplayName { get; set; }
         public string FontName { get; set; }
         public Collection<string> SupportedSizes { get; private set; }

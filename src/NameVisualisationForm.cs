@@ -109,8 +109,8 @@ namespace VisualisationGenerator
         }
 
         /// <summary>
-        /// DisplayName follows FontDetails, e.g. "Arial (12) - Regular"; the preferred style is the
-        /// first listed style the family has.
+        /// DisplayName is the family's name, e.g. "Arial", which the font dialog previews in; the
+        /// preferred style is the first listed style the family has.
         /// </summary>
         private static FontDetails CreateFontDetails(FontFamily family)
         {
@@ -127,7 +127,7 @@ namespace VisualisationGenerator
             }
 
             details.PreferredStyle = details.SupportedStyles.FirstOrDefault();
-            details.DisplayName = family.Name + " (" + details.PreferredSize + ") - " + details.PreferredStyle;
+            details.DisplayName = family.Name;
             return details;
         }
 

@@ -108,14 +108,26 @@ namespace VisualisationGenerator.Tests
         [Fact]
         public void SecondVisualisationWithAllRowsVisibleAndAFontAddsNoScrollBarOrImagePool()
         {
-            Host.RunSubcommand(Host.CreateCommand(), 1, Host.FillWizard("Mixer", "2", "3", true, true));
+            // An installed family other than the default sans face, which an unknown name falls back to.
+            var family = System.Drawing.FontFamily.GenericMonospace.Name;
+            string sampleFamily = null;
+            var fillWizard = Host.FillWizard("Mixer", "2", "3", true, family);
+            Host.RunSubcommand(Host.CreateCommand(), 1, form =>
+            {
+                fillWizard(form);
+                if (form is FontSelectionForm)
+                {
+                    sampleFamily = DialogDriver.Control<Label>(form, "SampleLabel").Font.FontFamily.Name;
+                }
+            });
 
             var elements = Host.Find<IVisualObject>("Device/Application/Visualisations/Mixer/Mixer").VisualElemList.Cast<VisualElement>().ToList();
             var names = elements.Select(element => element.Name);
             Assert.Contains("Speed_Mixer", names);
             Assert.DoesNotContain("VerticalBar", names);
             var header = elements.Single(element => element.Name == "HeaderCell1").Properties;
-            Assert.False(string.IsNullOrEmpty((string)header["FontName"]));
+            Assert.Equal(family, sampleFamily);
+            Assert.Equal(family, header["FontName"]);
             Assert.Equal(System.Drawing.Color.Black.ToArgb(), header["FontColor"]);
             Assert.Single(Host.Node("Device/Application").Children, node => node.Name == "ArrowImagePool");
         }

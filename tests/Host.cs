@@ -33,14 +33,15 @@ namespace VisualisationGenerator.Tests
 
         /// <summary>
         /// A user filling the wizard: name, rows and columns, the demo folder when chooseFolder is
-        /// set, the font the font dialog offers first when chooseFont is set, then OK.
+        /// set, the font family typed into the font dialog when fontFamily is given, then OK.
         /// </summary>
-        public static Action<Form> FillWizard(string name, string rows, string columns, bool chooseFolder, bool chooseFont = false)
+        public static Action<Form> FillWizard(string name, string rows, string columns, bool chooseFolder, string fontFamily = null)
         {
             return form =>
             {
                 if (form is FontSelectionForm)
                 {
+                    DialogDriver.Control<TextBox>(form, "FontSelectionTextBox").Text = fontFamily;
                     DialogDriver.Control<Button>(form, "OkayButton").PerformClick();
                     return;
                 }
@@ -61,7 +62,7 @@ namespace VisualisationGenerator.Tests
                     DialogDriver.Control<Button>(form, "SelectFolderButton").PerformClick();
                 }
 
-                if (chooseFont)
+                if (fontFamily != null)
                 {
                     DialogDriver.Control<Button>(form, "SetFontButton").PerformClick();
                 }
