@@ -1,7 +1,6 @@
 using System.Linq;
 using _3S.CoDeSys.TextList;
 using CodesysHook;
-using ProgrammerInterface;
 
 namespace EPLCPluginCommon
 {
@@ -21,7 +20,7 @@ namespace EPLCPluginCommon
         {
             // The hook reaches the primary project only, so the programmer must stand in it.
             var bareName = programmerName.Split('.').Last();
-            if (!hook.GetAllProgrammers().Any(meta => meta.Name == bareName && meta.Object is IProgrammerDefinition))
+            if (!hook.GetAllProgrammers().Any(meta => meta.Name == bareName))
             {
                 return null;
             }
