@@ -32,6 +32,10 @@ namespace VisualisationGenerator
 
 		private void FontListBoxDrawItem(object sender, DrawItemEventArgs e)
 		{
+			if (e.Index < 0)
+			{
+				return;
+			}
 			var fontFamily = FontListBox.Items[e.Index] as FontDetails;
 			// The lists are owner-drawn, so the selected row's highlight colours must be painted
 			// here.
@@ -46,6 +50,7 @@ namespace VisualisationGenerator
 			{
 				e.Graphics.DrawString(fontFamily.FontName, sampleFont, stringBrush, e.Bounds);
 			}
+			sampleFont.Dispose();
 		}
 
 		private void FontListBoxMeasureItem(object sender, MeasureItemEventArgs e)
@@ -53,6 +58,7 @@ namespace VisualisationGenerator
 			var fontFamily = FontListBox.Items[e.Index] as FontDetails;
 			var sampleFont = new Font(fontFamily.DisplayName, DefaultFontSize, GetFontStyleFromString(fontFamily.PreferredStyle));
 			e.ItemHeight = sampleFont.Height;
+			sampleFont.Dispose();
 		}
 
 		private void FontListBoxSelectedValueChanged(object sender, EventArgs e)
@@ -147,6 +153,7 @@ namespace VisualisationGenerator
 			{
 				e.Graphics.DrawString(styleString, sampleFont, stringBrush, e.Bounds);
 			}
+			sampleFont.Dispose();
 		}
 
 		private void FontSizeListBoxDrawItem(object sender, DrawItemEventArgs e)
@@ -169,6 +176,7 @@ namespace VisualisationGenerator
 			{
 				e.Graphics.DrawString(sizeString, sampleFont, stringBrush, e.Bounds);
 			}
+			sampleFont.Dispose();
 		}
 
 		private void FontSizeListBoxMeasureItem(object sender, MeasureItemEventArgs e)
@@ -176,6 +184,7 @@ namespace VisualisationGenerator
 			var fontFamily = FontListBox.SelectedItem as FontDetails;
 			var sampleFont = new Font(fontFamily.DisplayName, DefaultFontSize, GetFontStyleFromString(fontFamily.PreferredStyle));
 			e.ItemHeight = sampleFont.Height;
+			sampleFont.Dispose();
 		}
 
 		private void FontStyleListBoxMeasureItem(object sender, MeasureItemEventArgs e)
@@ -184,6 +193,7 @@ namespace VisualisationGenerator
 			var styleString = FontStyleListBox.SelectedItem as string;
 			var sampleFont = new Font(fontFamily.DisplayName, DefaultFontSize, GetFontStyleFromString(styleString));
 			e.ItemHeight = sampleFont.Height;
+			sampleFont.Dispose();
 		}
 
 		private void FontStyleListBoxSelectedValueChanged(object sender, EventArgs e)

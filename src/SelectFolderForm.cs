@@ -178,8 +178,9 @@ namespace VisualisationGenerator
         private void TidyFolderTree()
         {
             // Removing an empty container can leave its parent empty, so passes repeat until one
-            // removes nothing. The | rather than || makes each pass visit every root.
-            while (FolderTreeView.Nodes.Cast<TreeNode>().Aggregate(false, (current, node) => current | RemoveLooseDevices(node)))
+            // removes nothing. The | rather than || makes each pass visit every root, and the
+            // roots are copied first, since a removal would upset enumerating them.
+            while (FolderTreeView.Nodes.Cast<TreeNode>().ToList().Aggregate(false, (current, node) => current | RemoveLooseDevices(node)))
             {
             }
         }
@@ -279,6 +280,8 @@ namespace VisualisationGenerator
 
         private void ShowAllFoldersButtonClick(object sender, EventArgs e)
         {
+            // Rebuilding the tree clears the selection, so OK waits for a new one.
+            OkayButton.Enabled = false;
             if (allFoldersShowing)
             {
                 FillDirectFolderTree();

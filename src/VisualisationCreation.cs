@@ -119,6 +119,7 @@ namespace VisualisationGenerator
             numberOfColumns = columns;
             numberOfRows = rows;
             this.waitDialog = new BuildingVisualisationDialog();
+            this.FontColor = Color.Black.ToArgb();
         }
         #endregion
         #region properties
@@ -187,42 +188,46 @@ namespace VisualisationGenerator
             // Create a wait dialog and start showing it. The dialog checks for the visualisation manager.
             this.waitDialog = new BuildingVisualisationDialog();
             // The dialog runs modally on a worker task so this thread keeps generating.
-            // CloseDialog is called at both returns below.
+            // CloseDialog is called in the finally block below, however generation ends.
             Task.Factory.StartNew(() => this.ShowWaitDialog(this.waitDialog));
 
-            // create the folder under which all of the visu's and textlists will go
-            ISVNode folderNode = this.CreateFolderNode(this.visualisationName);
-            if (folderNode == null)
+            try
             {
-                this.CodesysInterface.AlertUserToError(Properties.Resources.UnableToCreateVisuFolderMessage);
-                this.waitDialog.CloseDialog();
-                return;
+                // create the folder under which all of the visu's and textlists will go
+                ISVNode folderNode = this.CreateFolderNode(this.visualisationName);
+                if (folderNode == null)
+                {
+                    this.CodesysInterface.AlertUserToError(Properties.Resources.UnableToCreateVisuFolderMessage);
+                    return;
+                }
+
+                // Go find the image pool and if not found make a new one
+                this.ImagePoolCreation(folderNode);
+
+                // Make sure that the appropriate libraries are loaded for this project
+                this.AddVisuDialogsLibrary(folderNode);
+
+                // The query is lazy. ToList forces every row visualisation to be built, and
+                // rowHeaderList to be filled, before the output visualisation and the row-header text
+                // list are made, and both of those depend on them.
+                var createdRowVisualisations =
+                        listOfSegmentItems.Select(segmentItem => this.CreateRow(segmentItem, folderNode))
+                                        .Select(identity => this.CodesysInterface.GetObject(identity, false))
+                                        .Select(visu => (IVisualObject)visu.Object).ToList();
+                // The output visualisation goes into the parent of the _Subitems folder that holds the
+                // rows.
+                this.CreateOutputVisualisation(folderNode.Parent, createdRowVisualisations);
+
+                // This must run last. rowHeaderList is only filled while the row header cells are
+                // generated, and those cells and the click snippets already refer to this list by name
+                // before it exists.
+                this.CreateRowHeaderTextList(folderNode);
             }
-
-            // Go find the image pool and if not found make a new one
-            this.ImagePoolCreation(folderNode);
-
-            // Make sure that the appropriate libraries are loaded for this project
-            this.AddVisuDialogsLibrary(folderNode);
-
-            // The query is lazy. ToList forces every row visualisation to be built, and
-            // rowHeaderList to be filled, before the output visualisation and the row-header text
-            // list are made, and both of those depend on them.
-            var createdRowVisualisations =
-                    listOfSegmentItems.Select(segmentItem => this.CreateRow(segmentItem, folderNode))
-                                    .Select(identity => this.CodesysInterface.GetObject(identity, true))
-                                    .Select(visu => (IVisualObject)visu.Object).ToList();
-            // The output visualisation goes into the parent of the _Subitems folder that holds the
-            // rows.
-            this.CreateOutputVisualisation(folderNode.Parent, createdRowVisualisations);
-
-            // This must run last. rowHeaderList is only filled while the row header cells are
-            // generated, and those cells and the click snippets already refer to this list by name
-            // before it exists.
-            this.CreateRowHeaderTextList(folderNode);
-
-            // all done
-            this.waitDialog.CloseDialog();
+            finally
+            {
+                // all done, or failed
+                this.waitDialog.CloseDialog();
+            }
         }
 
         public void Dispose()
@@ -2150,7 +2155,7 @@ namespace VisualisationGenerator
             item.FontName = this.FontName;
             item.FontSize = this.FontSize;
             item.FontStyle = this.FontStyle;
-            item.FontColor = Color.Black.ToArgb();
+            item.FontColor = this.FontColor;
         }
         #endregion
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Commands;
@@ -82,6 +83,22 @@ namespace VisualisationGenerator.Tests
         }
 
         [Fact]
+        public void ABuildThatFailsStillClosesTheBuildingDialog()
+        {
+            // Two rows of one name cannot both go into the row-header text list.
+            var kiln = new ProgrammerDefinition("Kiln");
+            for (var i = 0; i < 2; i++)
+            {
+                kiln.SegmentItemTypeDefinitions.Add(new SegmentItemType("Heat", "REAL") { Items = { new ItemDefinition("rHeat", "Heat", "REAL") } });
+            }
+
+            Host.Node("Device/Application").AddObject(Guid.NewGuid(), kiln, "Kiln", -1);
+
+            Assert.Throws<ArgumentException>(() => Host.RunSubcommand(Host.CreateCommand(), 2, Host.FillWizard("Oven", "1", "3", true)));
+            Assert.True(SpinWait.SpinUntil(() => !Application.OpenForms.OfType<BuildingVisualisationDialog>().Any(), 5000));
+        }
+
+        [Fact]
         public void LibrariesAlreadyReferencedInAnyVersionAreNotLoadedAgain()
         {
             var loader = SystemInstances.Engine.LibraryLoader;
@@ -144,7 +161,7 @@ namespace VisualisationGenerator.Tests
             using (var folderForm = new SelectFolderForm(Guid.Empty, programmerGuid, false))
             {
                 string[] localView = null, allView = null;
-                bool deviceSelectable = true;
+                bool deviceSelectable = true, okayAfterRebuild = true;
                 using (new DialogDriver(form =>
                 {
                     var tree = DialogDriver.Control<TreeView>(form, "FolderTreeView");
@@ -155,6 +172,9 @@ namespace VisualisationGenerator.Tests
                     tree.SelectedNode = tree.Nodes[0];
                     deviceSelectable = okay.Enabled;
                     tree.SelectedNode = Host.AllNodes(tree.Nodes).Single(node => node.Text == DemoProject.VisualisationFolderName);
+                    DialogDriver.Control<Button>(form, "ShowAllFoldersButton").PerformClick();
+                    okayAfterRebuild = okay.Enabled;
+                    tree.SelectedNode = Host.AllNodes(tree.Nodes).Single(node => node.Text == DemoProject.VisualisationFolderName);
                     okay.PerformClick();
                 }))
                 {
@@ -164,6 +184,7 @@ namespace VisualisationGenerator.Tests
                 Assert.Equal(new[] { "Application", DemoProject.VisualisationFolderName }, localView);
                 Assert.Equal(new[] { "Device" + Resources.DeviceNotification, "Application", DemoProject.VisualisationFolderName }, allView);
                 Assert.False(deviceSelectable);
+                Assert.False(okayAfterRebuild);
                 Assert.Equal(DemoProject.FolderGuid, folderForm.SelectedGuid);
                 Assert.Equal(DemoProject.VisualisationFolderName, folderForm.SelectedFolderName);
             }

@@ -51,6 +51,7 @@ namespace VisualisationGenerator.Tests
             var row = Host.Find<IVisualObject>(OvenGeneration.Folder + "/Oven_Subitems/Temperature_Oven");
             Assert.Contains("setpointProgrammerFB : E_SPP.SPP_Oven;", row.Interface.Text);
             Assert.Equal(4, row.VisualElemList.Count);
+            Assert.False(row.MetaObject.IsToModify);
 
             var output = Host.Find<IVisualObject>(OvenGeneration.Folder + "/Oven");
             Assert.Contains("cuiTotalRows : UINT := 5;", output.Interface.Text);
