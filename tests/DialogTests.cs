@@ -23,6 +23,11 @@ namespace VisualisationGenerator.Tests
                 Assert.Equal("Building Visualisation for Oven, please wait...\nwithout interruption.", dialog.Text);
                 Assert.Equal("Creating output", DialogDriver.Control<Label>(dialog, "InformationLabel").Text);
             }
+
+            // Generation can end before the worker has the dialog up; it then closes once shown.
+            var early = new BuildingVisualisationDialog();
+            early.CloseDialog();
+            Assert.True(Task.Run(() => early.ShowDialog()).Wait(5000));
         }
 
         [Fact]
