@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Commands;
@@ -79,6 +78,7 @@ namespace VisualisationGenerator.Tests
             Host.RunSubcommand(Host.CreateCommand(), 2, Host.FillWizard("Oven", "1", "3", false));
 
             Assert.Equal(Resources.UnableToCreateVisuFolderMessage, SystemInstances.Engine.MessageService.Messages.Last());
+            Assert.True(Host.BuildingDialogCameAndWent());
             Assert.Equal(objectCount, Host.ObjectCount());
         }
 
@@ -95,7 +95,7 @@ namespace VisualisationGenerator.Tests
             Host.Node("Device/Application").AddObject(Guid.NewGuid(), kiln, "Kiln", -1);
 
             Assert.Throws<ArgumentException>(() => Host.RunSubcommand(Host.CreateCommand(), 2, Host.FillWizard("Oven", "1", "3", true)));
-            Assert.True(SpinWait.SpinUntil(() => !Application.OpenForms.OfType<BuildingVisualisationDialog>().Any(), 5000));
+            Assert.True(Host.BuildingDialogCameAndWent());
         }
 
         [Fact]

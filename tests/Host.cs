@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using _3S.CoDeSys.Core;
 using _3S.CoDeSys.Core.Commands;
@@ -69,6 +70,16 @@ namespace VisualisationGenerator.Tests
 
                 DialogDriver.Control<Button>(form, "OkayButton").PerformClick();
             };
+        }
+
+        /// <summary>
+        /// Waits for the building dialog to come and go. A command that stops early can leave it
+        /// to be shown after the command returns, by another thread than the next dialogs'.
+        /// </summary>
+        public static bool BuildingDialogCameAndWent()
+        {
+            SpinWait.SpinUntil(() => Application.OpenForms.OfType<BuildingVisualisationDialog>().Any(), 2000);
+            return SpinWait.SpinUntil(() => !Application.OpenForms.OfType<BuildingVisualisationDialog>().Any(), 5000);
         }
 
         public static TreeNode[] AllNodes(TreeNodeCollection nodes)
