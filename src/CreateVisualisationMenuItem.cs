@@ -80,8 +80,7 @@ namespace VisualisationGenerator
         {
             get
             {
-                var subCommands = CreateVisuAssistant.GetListOfProgrammers().ToList();
-                return subCommands.ToArray();
+                return CreateVisuAssistant.GetListOfProgrammers().ToArray();
             }
         }
 
@@ -123,7 +122,7 @@ namespace VisualisationGenerator
             var numberOfProgrammers = CreateVisuAssistant.GetListOfProgrammers().ToArray().Length;
             var projectLoaded = CreateVisuAssistant.ProjectIsFullyLoaded();
             // Hidden in context menus, and whenever no programmer has segment item types.
-            return (!contextMenu && false != projectLoaded) && (numberOfProgrammers > 0);
+            return !contextMenu && projectLoaded && numberOfProgrammers > 0;
         }
 
         /// <inheritdoc />
@@ -138,20 +137,20 @@ namespace VisualisationGenerator
 
             var programmers = CreateVisuAssistant.GetListOfProgrammers().ToList();
 
-            var seed1 = 0;
-            if (!int.TryParse(arguments[0], out seed1))
+            int index;
+            if (!int.TryParse(arguments[0], out index))
             {
                 return;
             }
 
             // The index is checked against a freshly queried list, and one past its end is
             // ignored.
-            if (seed1 >= programmers.Count)
+            if (index >= programmers.Count)
             {
                 return;
             }
 
-            var programmer = programmers[seed1];
+            var programmer = programmers[index];
             CreateVisuAssistant.CreateVisualisation(programmer);
         }
 
