@@ -41,7 +41,6 @@ namespace VisualisationGenerator
         /// <returns>True if node is in node tree somewhere</returns>
         public static bool ProgrammerIsInTree(ISVNode node, Guid programmerId)
         {
-            bool isInTree = false;
             if (null == node)
             {
                 return false;
@@ -63,8 +62,7 @@ namespace VisualisationGenerator
                 {
                     // Depth-first; returns at the first matching descendant, so later siblings are
                     // not visited.
-                    isInTree = isInTree | ProgrammerIsInTree(child, programmerId);
-                    if (isInTree)
+                    if (ProgrammerIsInTree(child, programmerId))
                     {
                         return true;
                     }
@@ -303,7 +301,7 @@ namespace VisualisationGenerator
             // Only programmers with at least one segment item type are offered, and entries whose
             // object is not an IProgrammerDefinition are dropped. This order is the subcommand and
             // batch index order.
-            return programmers.Select(meta => meta.Object as IProgrammerDefinition).Where(meta => null != meta).Where(prog => prog.SegmentItemTypeDefinitions.Count > 0).Select(prog => prog.ProgrammerName);
+            return programmers.Select(meta => meta.Object as IProgrammerDefinition).Where(prog => null != prog).Where(prog => prog.SegmentItemTypeDefinitions.Count > 0).Select(prog => prog.ProgrammerName);
         }
 
         /// <summary>
@@ -330,15 +328,13 @@ namespace VisualisationGenerator
             }
 
             var channels = new List<VisualisationSegmentItem>();
-            VisualisationSegmentItem visuSegment;
             // Types with no items give no row; one item gives one row; several are treated as a
             // structure with one row per member.
             foreach (var segmentItem in programmer.SegmentItemTypeDefinitions.Where(segmentItem => segmentItem.Items.Count > 0))
             {
                 if (segmentItem.Items.Count == 1)
                 {
-                    visuSegment = CreateVisualisationSegmentItem(segmentItem);
-                    channels.Add(visuSegment);
+                    channels.Add(CreateVisualisationSegmentItem(segmentItem));
                 }
                 else
                 {
@@ -478,7 +474,7 @@ namespace VisualisationGenerator
             // members.
             var item = segmentItem.Items[0];
 
-            var visuSegment = new VisualisationSegmentItem
+            return new VisualisationSegmentItem
             {
                 RowName = segmentItem.Name,
                 DisplayName = item.FriendlyName,
@@ -491,8 +487,6 @@ namespace VisualisationGenerator
                 Unit = unitType,
                 RealNumberFormat = formatString
             };
-
-            return visuSegment;
         }
 
         private static System.Collections.ObjectModel.Collection<string> GetEnumerationList(IItemDefinition item)
