@@ -502,8 +502,7 @@ namespace VisualisationGenerator
         /// </param>
         private void AddVisuDialogsLibrary(ISVNode folderNode)
         {
-            var guidOfProgrammerNode = folderNode.ObjectGuid;
-            var parentNodeStub = this.CodesysInterface.GetMetaObjectStub(guidOfProgrammerNode);
+            var parentNodeStub = this.CodesysInterface.GetMetaObjectStub(folderNode.ObjectGuid);
             var guidOfApplicationNode = Guid.Empty;
             // The walk begins at the folder's own stub but tests only its ancestors. The GUID
             // stays empty when none of them is an application.
@@ -533,20 +532,19 @@ namespace VisualisationGenerator
             loaderInterface.LoadPlaceholderLibrary("Standard", "Standard, * (System)", handle, guidOfApplicationNode, placeHolderGlobalGuid, false);
 
             // find out if the text list library is loaded
-            var handle2 = this.CodesysInterface.PrimaryProjectHandle;
             // This second look-up walks the navigator tree rather than the stubs, and the text
             // list and programmer libraries are added against its result.
-            var guidOfApplicationToAddLibrary = FindApplicationUnderNode(folderNode);
-            var guidToAddLibraryAgainst = guidOfApplicationToAddLibrary == null ? Guid.Empty : guidOfApplicationToAddLibrary.ObjectGuid;
-             var referencedLibraries = loaderInterface.GetReferencedLibraries(handle2, guidToAddLibraryAgainst, null, null);
+            var applicationToAddLibrary = FindApplicationUnderNode(folderNode);
+            var guidToAddLibraryAgainst = applicationToAddLibrary == null ? Guid.Empty : applicationToAddLibrary.ObjectGuid;
+            var referencedLibraries = loaderInterface.GetReferencedLibraries(handle, guidToAddLibraryAgainst, null, null);
             // Names are matched by substring, and both checks use the list fetched before either
             // load.
             var textListIsLoaded = referencedLibraries.Any(lib => lib.Contains(TextListLibraryName));
             if (!textListIsLoaded)
             {
                 // load the text list library if it is not
-                var stringLibName = AuxiliaryMethods.GetMostRecentLibraryName(TextListLibraryName, this.CodesysInterface);
-                loaderInterface.LoadLibrary(stringLibName, handle2, guidToAddLibraryAgainst, false);
+                var libraryName = AuxiliaryMethods.GetMostRecentLibraryName(TextListLibraryName, this.CodesysInterface);
+                loaderInterface.LoadLibrary(libraryName, handle, guidToAddLibraryAgainst, false);
             }
 
             // find out if the EPLC Setpoint Programmer is loaded
@@ -554,8 +552,8 @@ namespace VisualisationGenerator
             if (!programmerIsLoaded)
             {
                 // load the EPLC setpoint programmer if it is not
-                var stringLibName = AuxiliaryMethods.GetMostRecentLibraryName("EPLC Setpoint Programmer", this.CodesysInterface);
-                loaderInterface.LoadLibrary(stringLibName, handle2, guidToAddLibraryAgainst, false);
+                var libraryName = AuxiliaryMethods.GetMostRecentLibraryName("EPLC Setpoint Programmer", this.CodesysInterface);
+                loaderInterface.LoadLibrary(libraryName, handle, guidToAddLibraryAgainst, false);
             }
         }
 
@@ -654,16 +652,16 @@ namespace VisualisationGenerator
         private void GenerateEmptyTextBox(int columnIndex, int rowIndex, Guid visuIdentifier)
         {
             // y needs to start from 1 since the first row will always be occupied by the header values
-            var horizontalPosition = (rowIndex + 1) * this.heightInPixels;
-            // horizontalPosition holds y and verticalPosition holds x. For example, column 2, row
-            // 0 with width 80, height 30 and header 120 gives x 286 and y 30.
-            var verticalPosition = (columnIndex * widthInPixels) + (SpacingOffset + HeaderColumnWidth + 1);
+            var verticalPosition = (rowIndex + 1) * this.heightInPixels;
+            // For example, column 2, row 0 with width 80, height 30 and header 120 gives x 286 and
+            // y 30.
+            var horizontalPosition = (columnIndex * widthInPixels) + (SpacingOffset + HeaderColumnWidth + 1);
 
             var textBoxObject = new TextFieldCreatorEnhancement
                                     {
-                                        Position = new System.Drawing.Rectangle(
-                                            verticalPosition, 
+                                        Position = new Rectangle(
                                             horizontalPosition, 
+                                            verticalPosition, 
                                             this.widthInPixels, 
                                             this.heightInPixels)
                                     };
@@ -827,12 +825,12 @@ namespace VisualisationGenerator
             }
 
             // The visualisation is fetched, changed and committed once per element.
-            var optimisedCode = this.CodesysInterface.GetObject(visuGuid, true);
-            var createdVisualisation = (IVisualObject)optimisedCode.Object;
+            var visualisationMetaObject = this.CodesysInterface.GetObject(visuGuid, true);
+            var createdVisualisation = (IVisualObject)visualisationMetaObject.Object;
             visualElement.Identification = Guid.NewGuid();
             visualElement.OwningObjectGuid = visuGuid;
             AddElementToVisualisation(visualElement, createdVisualisation);
-            this.CodesysInterface.CommitAndReleaseObject(optimisedCode);
+            this.CodesysInterface.CommitAndReleaseObject(visualisationMetaObject);
         }
 
         private Rectangle CalculateBoxPosition(int index)
@@ -850,16 +848,16 @@ namespace VisualisationGenerator
         {
             // Columns get a printf-style format such as "%f" for REAL. The header uses the row
             // name as a text index.
-            var textField3 = index > 0 ? GetFormatTypeFromDataType(segmentItem.VariableType, segmentItem.RealNumberFormat) : segmentItem.RowName;
+            var formatOrRowName = index > 0 ? GetFormatTypeFromDataType(segmentItem.VariableType, segmentItem.RealNumberFormat) : segmentItem.RowName;
 
             if (index == 0)
             {
-                textField.TextIndex = "'" + textField3 + "'";
+                textField.TextIndex = "'" + formatOrRowName + "'";
                 textField.Textlist = "'" + TextListHelper.GenerateProgrammerTextListName(this.ProgrammerName) + "'";
             }
             else
             {
-                textField.Text = textField3;
+                textField.Text = formatOrRowName;
             }            
         }
 
@@ -1198,11 +1196,8 @@ namespace VisualisationGenerator
                 end);
 
             // if this time has a minimum and a maximum then we will use that to confirm it before writing the value.
-            var maxStatement = this.GetMaxMinStatement(SegmentMarker + indexString, segmentItem, true);
-            // The call above passes true, so maxStatement holds the Min expression and becomes the
-            // lower bound {2}. This call yields the Max expression, which becomes the upper bound
-            // {3}.
-            var minStatement = this.GetMaxMinStatement(SegmentMarker + indexString, segmentItem, false);
+            var minStatement = this.GetMaxMinStatement(SegmentMarker + indexString, segmentItem, true);
+            var maxStatement = this.GetMaxMinStatement(SegmentMarker + indexString, segmentItem, false);
             var toTimeStatement = convertToLTime ? string.Empty : "LTIME_TO_TIME(";
             var ltimeToTimeStatement = convertToLTime ? string.Empty : ")";
 
@@ -1213,7 +1208,7 @@ namespace VisualisationGenerator
                 Environment.NewLine);
             // Clamping is added only when both bounds exist. Header items other than go-back get
             // no bounds, so they are written unchecked after parsing.
-            if (!string.IsNullOrEmpty(maxStatement) && !string.IsNullOrEmpty(minStatement))
+            if (!string.IsNullOrEmpty(minStatement) && !string.IsNullOrEmpty(maxStatement))
             {
                 var timeToLTime = convertToLTime ? string.Empty : "TIME_TO_LTIME(";
                 scriptStatement += string.Format(
@@ -1221,8 +1216,8 @@ namespace VisualisationGenerator
                     StructuredTextForTimeFieldMinMax, 
                     index - 1, 
                     Environment.NewLine, 
-                    maxStatement, 
                     minStatement, 
+                    maxStatement, 
                     toTimeStatement, 
                     ltimeToTimeStatement, 
                     timeToLTime);
@@ -1367,7 +1362,7 @@ namespace VisualisationGenerator
 
             // handle the rows here - add them in
             var index = 0;
-            foreach (var multipleRow in this.rowHeaderList)
+            foreach (var rowHeader in this.rowHeaderList)
             {
                 // add empty row
                 newObject.AddEmptyRow();
@@ -1375,14 +1370,14 @@ namespace VisualisationGenerator
                 var newText = newObject.GetTextListRowAt(index++);
 
                 // set the data in the row
-                newText.ID = multipleRow.Key;
+                newText.ID = rowHeader.Key;
 
                 // special case for the header - just number the items since they are unitless
-                if (multipleRow.Key.ToUpperInvariant().Contains(SegmentHeaderString))
+                if (rowHeader.Key.ToUpperInvariant().Contains(SegmentHeaderString))
                 {
                     // Example: key "A_Step_Time" gives "Step Time " with a trailing space. Units
                     // are ignored for these keys.
-                    var splitTextItems = multipleRow.Key.Split('_');
+                    var splitTextItems = rowHeader.Key.Split('_');
                     for (int i = 1; i < splitTextItems.Length; i++)
                     {
                         newText.Default = newText.Default + splitTextItems[i] + " ";
@@ -1390,7 +1385,7 @@ namespace VisualisationGenerator
                 }
                 else
                 {
-                    newText.Default = multipleRow.Key + multipleRow.Value;
+                    newText.Default = rowHeader.Key + rowHeader.Value;
                 }                
             }
 
@@ -1401,25 +1396,25 @@ namespace VisualisationGenerator
             newObjectFactory.ObjectCreated(this.CodesysInterface.PrimaryProjectHandle, guidForTextList);
         }
 
-        private _3S.CoDeSys.Core.LanguageModel.ISignature FindDataTypeSignature(string dataTypeName, string interfaceName)
+        private ISignature FindDataTypeSignature(string dataTypeName, string interfaceName)
         {
             // The contexts are materialised because both passes enumerate them.
             var preCompileContexts = this.CodesysInterface.GetLibraryContexts().ToArray();
-            var compileContext =
+            var signature =
                 preCompileContexts.SelectMany(ctx => ctx.AllSignatures)
                     .Cast<ISignature2>()
                     .Where(sig => sig.InterfaceExpressions.Select(exp => exp.ToString()).Contains(interfaceName))
                     .FirstOrDefault(sig => string.Equals(CreateVisuAssistant.FetchFriendlyNameFromSignature(sig), dataTypeName, StringComparison.OrdinalIgnoreCase));
 
             // if nothing is found - then try the structure case - where signature.AllSignatures does not work.
-            if (compileContext == null)
+            if (signature == null)
             {
                 // The second pass ignores interfaces and matches the friendly name
                 // case-insensitively. The result is null when neither pass matches.
-                compileContext = preCompileContexts.SelectMany(ctx => ctx.AllSignatures).Cast<ISignature2>().FirstOrDefault(signature => string.Equals(CreateVisuAssistant.FetchFriendlyNameFromSignature(signature), dataTypeName, StringComparison.OrdinalIgnoreCase));
+                signature = preCompileContexts.SelectMany(ctx => ctx.AllSignatures).Cast<ISignature2>().FirstOrDefault(sig => string.Equals(CreateVisuAssistant.FetchFriendlyNameFromSignature(sig), dataTypeName, StringComparison.OrdinalIgnoreCase));
             }
 
-            return compileContext;
+            return signature;
         }
 
         /// <summary>
@@ -1459,11 +1454,11 @@ namespace VisualisationGenerator
             {
                 // The devices navigator is searched first, then the POU navigator. Guid.Empty is
                 // returned when the parent is found in neither.
-                nodeToAddSubfolderUnder = devicesNavControl.AllSVNodes.FirstOrDefault(node => node.ObjectGuid == itemGuid) ?? this.CreateFolderOnPouNavigator(itemGuid);
+                nodeToAddSubfolderUnder = devicesNavControl.AllSVNodes.FirstOrDefault(node => node.ObjectGuid == itemGuid) ?? this.FindNodeOnPouNavigator(itemGuid);
             }
             else
             {
-                nodeToAddSubfolderUnder = this.CreateFolderOnPouNavigator(itemGuid);
+                nodeToAddSubfolderUnder = this.FindNodeOnPouNavigator(itemGuid);
             }
 
             // now get the folder node so we can create a row under it
@@ -1478,9 +1473,9 @@ namespace VisualisationGenerator
         }
 
         /// <summary>
-        /// This only searches and creates nothing; it returns null when no node matches.
+        /// Returns null when no node matches.
         /// </summary>
-        private ISVNode CreateFolderOnPouNavigator(Guid itemGuid)
+        private ISVNode FindNodeOnPouNavigator(Guid itemGuid)
         {
             ISVNode nodeToAddSubfolderUnder = null;
             var pouNavControl = this.CodesysInterface.PouNavigatorControl;
@@ -1609,8 +1604,8 @@ namespace VisualisationGenerator
 
             // create the text list folder under the parent (already passed in) folder
             var textListFolderName = parentFolderNode.Parent.Name + VisualisationCreation.TextListSuffix;
-            var wasCreated = this.CreateFolderUnderItem(textListFolderName, parentFolderNode.Parent.ObjectGuid);
-            textListFolderNode = this.CodesysInterface.StructuredView.GetNode(wasCreated);
+            var textListFolderGuid = this.CreateFolderUnderItem(textListFolderName, parentFolderNode.Parent.ObjectGuid);
+            textListFolderNode = this.CodesysInterface.StructuredView.GetNode(textListFolderGuid);
 
             return textListFolderNode;
         }
@@ -1680,12 +1675,12 @@ namespace VisualisationGenerator
             }
             
             var numberOfBoxes = 0;
-            foreach (var name in rowList)
+            foreach (var row in rowList)
             {
                 // the only thing being added to the output visualisation is the row - but the most of the details are 
                 // encapsulated within the row. We will add headers and background grids though.
                 // the row class will create the text boxes and button dialogs when it is built.
-                this.AddRowToVisualisation(name.MetaObject.Name, visualisationIdentifier);
+                this.AddRowToVisualisation(row.MetaObject.Name, visualisationIdentifier);
                 numberOfBoxes++;
             }
 
@@ -1739,11 +1734,11 @@ namespace VisualisationGenerator
                                     Value = VerticalScrollCounter
                                 };
 
-            var createdForm = scrollBar.CreateVisualElement("VerticalBar");
-            createdForm.Identification = Guid.NewGuid();
+            var scrollBarElement = scrollBar.CreateVisualElement("VerticalBar");
+            scrollBarElement.Identification = Guid.NewGuid();
             var visualisationProperties = this.CodesysInterface.GetObject(visualGuid, true);
             var theVisualisation = (IVisualObject)visualisationProperties.Object;
-            AddElementToVisualisation(createdForm, theVisualisation);
+            AddElementToVisualisation(scrollBarElement, theVisualisation);
             this.CodesysInterface.CommitAndReleaseObject(visualisationProperties);
         }
 
@@ -1907,7 +1902,7 @@ namespace VisualisationGenerator
             // Column k sits at (k - 1) * width + SpacingOffset + 1 + HeaderColumnWidth. For
             // example, header 120 and width 80 put column 3 at 286, and box 0 would sit at 6.
             var horizontalOffset = boxNumber == 0 ? VisualisationCreation.SpacingOffset + 1 : (boxNumber - 1) * this.widthInPixels + (VisualisationCreation.SpacingOffset + 1 + this.HeaderColumnWidth);
-            var checkName = "HeaderCell" + boxNumber;
+            var headerName = "HeaderCell" + boxNumber;
             var headerObject = new TextFieldCreatorEnhancement();
             var actualWidth = boxNumber == 0 ? this.HeaderColumnWidth : this.widthInPixels;
             headerObject.Position = new Rectangle(horizontalOffset, 0, actualWidth, this.heightInPixels);
@@ -1921,7 +1916,7 @@ namespace VisualisationGenerator
                 this.AssignFontToItem(headerObject);
             }
 
-            var createdHeaderBox = headerObject.CreateVisualElement(checkName);
+            var createdHeaderBox = headerObject.CreateVisualElement(headerName);
             createdHeaderBox.Identification = Guid.NewGuid();
             AddElementToVisualisation(createdHeaderBox, theVisualisation);
             this.CodesysInterface.CommitAndReleaseObject(visualisationProperties);
@@ -1985,9 +1980,9 @@ namespace VisualisationGenerator
                 rowNumber, 
                 this.numberOfRows, 
                 VisualisationCreation.VerticalScrollCounter);
-            var newVisualisation = frameCreator.CreateVisualElement(rowName);
+            var frameElement = frameCreator.CreateVisualElement(rowName);
 
-            AddElementToVisualisation(newVisualisation, theVisualisation);
+            AddElementToVisualisation(frameElement, theVisualisation);
             // rowNumber is never reset, so the frame added n-th by this instance reads
             // _auiRowNumbers[n - 1], counting across calls.
             this.rowNumber++;
@@ -2032,12 +2027,12 @@ namespace VisualisationGenerator
             // seems in general fraught with failure.
             var newFolderGuid = this.CreateFolder(folderName);
 
-            var pouManager = this.CodesysInterface.StructuredView;
+            var structuredView = this.CodesysInterface.StructuredView;
             // Rows go under "<name>_Subitems". The output visualisation and the
             // "<name>_text_lists" folder sit beside it under "<name>".
             var subfolderName = folderName + "_Subitems";
-            var wasCreated = this.CreateFolderUnderItem(subfolderName, newFolderGuid);
-            var folderNode = pouManager.GetNode(wasCreated);
+            var subfolderGuid = this.CreateFolderUnderItem(subfolderName, newFolderGuid);
+            var folderNode = structuredView.GetNode(subfolderGuid);
 
             if (folderNode == null)
             {
@@ -2049,7 +2044,7 @@ namespace VisualisationGenerator
                 }
 
                 var nodes = pouNavControl.AllSVNodes;
-                folderNode = nodes.FirstOrDefault(node => node.ObjectGuid == wasCreated);
+                folderNode = nodes.FirstOrDefault(node => node.ObjectGuid == subfolderGuid);
             }
 
             // while we are at it also create a text list brute force sub folder parallel to the subfolder
@@ -2125,14 +2120,14 @@ namespace VisualisationGenerator
                 throw new ObjectLoadException(this.CodesysInterface.PrimaryProjectHandle, imageObjectGuid, Properties.Resources.ExceptionLoadingObjectFromMetaObject);
             }
 
-            var pathToLeftArrow = CreateVisuAssistant.ExtractArrowImage("LeftArrow");
-            imagePool.AddNewItem("LeftArrow", pathToLeftArrow, true, false, AutoUpdateMode.NoUpdate);
+            var pathToArrow = CreateVisuAssistant.ExtractArrowImage("LeftArrow");
+            imagePool.AddNewItem("LeftArrow", pathToArrow, true, false, AutoUpdateMode.NoUpdate);
             // Each extracted file is deleted straight after it is added.
-            File.Delete(pathToLeftArrow);
+            File.Delete(pathToArrow);
 
-            pathToLeftArrow = CreateVisuAssistant.ExtractArrowImage("RightArrow");
-            imagePool.AddNewItem("RightArrow", pathToLeftArrow, true, false, AutoUpdateMode.NoUpdate);
-            File.Delete(pathToLeftArrow);
+            pathToArrow = CreateVisuAssistant.ExtractArrowImage("RightArrow");
+            imagePool.AddNewItem("RightArrow", pathToArrow, true, false, AutoUpdateMode.NoUpdate);
+            File.Delete(pathToArrow);
 
             this.CodesysInterface.CommitAndReleaseObject(imagePoolMetaObject);
         }
