@@ -403,14 +403,13 @@ namespace VisualisationGenerator
             var end = string.IsNullOrEmpty(segmentItem.ParentStructureName)
                           ? string.Empty
                           : "." + segmentItem.VariableName;
-            var startString = string.Format(
+            return string.Format(
                 CultureInfo.InvariantCulture, 
                 TextBoxVariableExpression, 
                 VariableName(segmentItem), 
                 segmentItem.HungarianPrefix, 
                 indexString, 
                 end);
-            return startString;
         }
 
         private static string BoolExtension(int columnIndex, string variableName)
@@ -422,15 +421,14 @@ namespace VisualisationGenerator
             }
 
             // Example: column 3 uses slot 2 of axBufferFlag, aiDisplayInteger and aiBufferInteger.
-            // These names must match those declared by ExtraBoolDeclaration.
             var zeroBasedIndex = columnIndex - 1;
             // This is appended to the combo box's Invisible expression. The call is evaluated with
             // that expression, and its result is OR'ed into the hiding condition.
             var combinedString = " OR E_TXT.UpdateBoolDropDownBox(";
             combinedString += "ADR(" + variableName + "),";
-            combinedString += "ADR(axBufferFlag[" + zeroBasedIndex + "]),";
-            combinedString += "ADR(aiDisplayInteger[" + zeroBasedIndex + "]),";
-            combinedString += "ADR(aiBufferInteger[" + zeroBasedIndex + "])";
+            combinedString += "ADR(" + BufferFlagArrayName + "[" + zeroBasedIndex + "]),";
+            combinedString += "ADR(" + DisplayIntegerArrayName + "[" + zeroBasedIndex + "]),";
+            combinedString += "ADR(" + BufferIntegerArrayName + "[" + zeroBasedIndex + "])";
             combinedString += ")";
 
             return combinedString;
@@ -483,10 +481,10 @@ namespace VisualisationGenerator
             }
             else
             {
-                // 32767 is short.MaxValue, the widest range the ID parse allows.
-                comboBox.MaximumValue = 32767;
+                // The widest range the ID parse allows.
+                comboBox.MaximumValue = short.MaxValue;
                 comboBox.SubrangeStartIndex = 0;
-                comboBox.SubrangeEndIndex = 32767;
+                comboBox.SubrangeEndIndex = short.MaxValue;
             }
 
             comboBox.UseSubrange = true;
@@ -527,7 +525,7 @@ namespace VisualisationGenerator
             var handle = this.CodesysInterface.PrimaryProjectHandle;
 
             // in all likelihood these are already loaded... but we might as well check anyway
-            var placeHolderGlobalGuid = System.Guid.Empty;
+            var placeHolderGlobalGuid = Guid.Empty;
             loaderInterface.LoadPlaceholderLibrary("VisuDialogs", "VisuDialogs, * (System)", handle, guidOfApplicationNode, placeHolderGlobalGuid, false);
             loaderInterface.LoadPlaceholderLibrary("Standard", "Standard, * (System)", handle, guidOfApplicationNode, placeHolderGlobalGuid, false);
 
@@ -588,7 +586,7 @@ namespace VisualisationGenerator
             var positionX = positionXBeforeAdjusting + 1;
             var comboBoxCreator = new ComboBoxIntegerCreatorEnhancement();
             this.SetComboBoxValuesAndRange(comboBoxCreator, textListName);
-            comboBoxCreator.Position = new System.Drawing.Rectangle(
+            comboBoxCreator.Position = new Rectangle(
                 positionX, 
                 0, 
                 this.widthInPixels, 
@@ -618,7 +616,7 @@ namespace VisualisationGenerator
                 // The variable is tied in only through BoolExtension on the visibility rule.
                 if (segmentItem.VariableType.Equals("bool", StringComparison.OrdinalIgnoreCase))
                 {
-                    comboBoxCreator.Variable = "aiDisplayInteger[" + (index - 1) + "]";
+                    comboBoxCreator.Variable = DisplayIntegerArrayName + "[" + (index - 1) + "]";
                     boolExtension = BoolExtension(index, startVarString);
                 }
                 else
@@ -764,7 +762,7 @@ namespace VisualisationGenerator
             // Go-back boxes copy the stored value plus one into stGoBack[slot] before the dialog
             // opens, and AssignGoBackValue subtracts the one on close. For example, a stored 4 is
             // shown and edited as 5, and entering 7 stores 6.
-            var existingGoBackCode = isGoBackVariable ? "stGoBack[" + (index - 1) + "] := " + CreateVariableString(index, segmentItem) + " + 1;" : string.Empty;
+            var existingGoBackCode = isGoBackVariable ? GoBackArrayName + "[" + (index - 1) + "] := " + CreateVariableString(index, segmentItem) + " + 1;" : string.Empty;
             this.AddElementCreatorToVisualisation(index, visuGuid, textField, isTimeOrWideString, boxName, segmentItem.RowName, existingGoBackCode);
         }
 
@@ -820,7 +818,7 @@ namespace VisualisationGenerator
                 // The title snippet is inserted at the front of the click actions. This sets
                 // sTempTitle, and for go-back boxes stGoBack, before the write action opens its
                 // dialog. Elements without a row name, such as background cells, get neither.
-                var indexString = "uiSegment + " + index;
+                var indexString = SegmentMarker + " + " + index;
                 this.AddStructuredTextBeforeVariableWrite(indexString, visualElement, rowName, addedItemForGoBack);
             }
 
@@ -840,8 +838,7 @@ namespace VisualisationGenerator
             var offsetFromBorder = index > 0 ? SpacingOffset : 0;
             var xPosition = index == 0 ? offsetFromBorder : (index - 1) * this.widthInPixels + offsetFromBorder + this.HeaderColumnWidth;
             var width = index == 0 ? this.HeaderColumnWidth : this.widthInPixels;
-            var box = new Rectangle(xPosition, 0, width, this.heightInPixels);
-            return box;
+            return new Rectangle(xPosition, 0, width, this.heightInPixels);
         }
 
         private void AddTextToBox(int index, VisualisationSegmentItem segmentItem, ITextfieldCreator textField)
@@ -1001,7 +998,7 @@ namespace VisualisationGenerator
             newAction.UseTextoutputVariable = !boxIsGoBack;
             if (boxIsGoBack)
             {
-                newAction.Variable = "stGoBack[" + (index - 1) + "]";
+                newAction.Variable = GoBackArrayName + "[" + (index - 1) + "]";
             }
 
             newAction.InputType = VisualisationCreation.DefaultInputType;
@@ -1031,7 +1028,7 @@ namespace VisualisationGenerator
             var newAction = (ISTSnippetInputActionCreator)this.ActionsFactory.CreateInstance(StructuredTextInputActionType);
             var strIndex = "[" + (index - 1) + "]";
             var stringStatement = VisualisationCreation.CreateVariableString(index, segmentItem);
-            stringStatement += " := stGoBack" + strIndex + " - 1;";
+            stringStatement += " := " + GoBackArrayName + strIndex + " - 1;";
             // This runs on dialog close only for the box whose flag is set, storing the entered
             // value minus one.
             stringStatement = "IF(" + VisualisationCreation.DialogInUseVariable + strIndex + " = TRUE) THEN" + Environment.NewLine +
@@ -1112,7 +1109,7 @@ namespace VisualisationGenerator
             var memberName = "." + signature.Locals.Select(local => local.OrgName).FirstOrDefault(name => name.ToUpperInvariant().Contains(StripHungarianPrefix(variableName).ToUpperInvariant()));
             // The prefix is taken from the original variable name, which rHoldback and
             // rHoldbackValue share.
-            maxMinStatement = "setpointProgrammerFB." + maxMinStatement + memberName + "." + ExtractHungarianPrefix(segmentItem.VariableName) + minOrMax;
+            maxMinStatement = LocalProgrammerName + "." + maxMinStatement + memberName + "." + ExtractHungarianPrefix(segmentItem.VariableName) + minOrMax;
 
             return maxMinStatement;
         }
@@ -1315,7 +1312,7 @@ namespace VisualisationGenerator
                 end = "." + signature.Locals.Select(local => local.OrgName).FirstOrDefault(name => name.ToUpperInvariant().Contains(StripHungarianPrefix(variableName).ToUpperInvariant()));
             }            
 
-            var fullString = "setpointProgrammerFB." + nameWithAccessRules + end;
+            var fullString = LocalProgrammerName + "." + nameWithAccessRules + end;
             // A TRUE access value hides the element under Visibility and blocks input under
             // Activation. Only the combo box's hiding condition carries boolExtension.
             if (accessRuleType == VisualisationCreation.VisibilityAccessRule)
@@ -1754,7 +1751,7 @@ namespace VisualisationGenerator
             // Only the right scroll call receives cuiTotalColumns.
             var maxColumnArg = buttonDirection == "Right" ? ", cuiTotalColumns" : string.Empty;
             var action = (ISTSnippetInputActionCreator)this.ActionsFactory.CreateInstance(StructuredTextInputActionType);
-            action.STSnippet = "setpointProgrammerFB." + methodName + "(uiSegment" + maxColumnArg + ");";
+            action.STSnippet = LocalProgrammerName + "." + methodName + "(" + SegmentMarker + maxColumnArg + ");";
             newButtonCreator.Position = positionRectangle;
             // These names must match ArrowImagePoolName and the item names "LeftArrow" and
             // "RightArrow" added in AddImagesToImagePool.
@@ -1816,7 +1813,7 @@ namespace VisualisationGenerator
             var topLevelString = topLevelVisualisation ? string.Empty : string.Format(CultureInfo.CurrentCulture, "{0}\t{1} : UINT;{0}\t{2} : UINT;", Environment.NewLine, VisualisationCreation.SegmentMarker, VisualisationCreation.VerticalScrollCounter);
             // The data type is the upper-cased programmer name plus DATA. For example, programmer
             // "Prog" gives "setpointProgrammerFB : Prog" and "stProgramData : PROGDATA".
-            var retString = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture, 
                 "VAR_IN_OUT{0}\t{1} : {2};{0}\t{3} : {4}DATA;{5}{0}END_VAR", 
                 Environment.NewLine, 
@@ -1825,38 +1822,30 @@ namespace VisualisationGenerator
                 VisualisationCreation.LocalProgrammerData, 
                 this.ProgrammerName.ToUpperInvariant(), 
                 topLevelString);
-            return retString;
         }
 
         private string WideStringDeclaration()
         {
-            var numberOfBoxesString = numberOfColumns;
-            var returnString =
-                string.Format(
-                    CultureInfo.InvariantCulture,
-                    "{0}{0}VAR{0}\tsTemp : ARRAY [0 .. {1}] OF STRING;{0}\t{2} : ARRAY [0 .. {1}] OF BOOL;{0}\t{3} : STRING;{0}END_VAR",
-                    Environment.NewLine,
-                    numberOfBoxesString,
-                    DialogInUseVariable,
-                    TemporaryTitleVariable);
-
-            return returnString;
+            return string.Format(
+                CultureInfo.InvariantCulture,
+                "{0}{0}VAR{0}\tsTemp : ARRAY [0 .. {1}] OF STRING;{0}\t{2} : ARRAY [0 .. {1}] OF BOOL;{0}\t{3} : STRING;{0}END_VAR",
+                Environment.NewLine,
+                numberOfColumns,
+                DialogInUseVariable,
+                TemporaryTitleVariable);
         }
 
         private string TimeRowDeclaration()
         {
-            var numberOfBoxesString = numberOfColumns;
-            var returnString = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 "{0}{0}VAR{0}\tsTemp : ARRAY [0 .. {1}] OF STRING; {2}{0}\tltTemp : ARRAY[0 .. {1}] OF LTIME; {3}{0}\t{4} : ARRAY [0 .. {1}] OF BOOL;{0}\t{5} : STRING;{0}END_VAR",
                 Environment.NewLine,
-                numberOfBoxesString,
+                numberOfColumns,
                 "(* Used as temporary storage for time inputs *)",
                 "(* Used as temporary storage for time outputs *)",
                 DialogInUseVariable,
                 TemporaryTitleVariable);
-
-            return returnString;
         }
 
         private string TopLevelDeclaration()
@@ -1885,7 +1874,6 @@ namespace VisualisationGenerator
                 return string.Empty;
             }
 
-            // These names must match those used by BoolExtension.
             var viableColumns = " : ARRAY[0 .. " + numberOfColumns + "]";
             var retString = "\t" + BufferFlagArrayName + viableColumns + " OF BOOL;" + Environment.NewLine;
             retString += "\t" + DisplayIntegerArrayName + viableColumns + " OF INT;" + Environment.NewLine;
