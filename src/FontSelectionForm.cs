@@ -115,8 +115,7 @@ namespace VisualisationGenerator
 			FontStyle specificStyle;
 			foreach (string styleSplit in splitStyleString)
 			{
-				bool parsed =  Enum.TryParse(styleSplit, true, out specificStyle);
-				if (parsed)
+				if (Enum.TryParse(styleSplit, true, out specificStyle))
 				{
 					ret |= specificStyle;
 				}
@@ -224,8 +223,7 @@ namespace VisualisationGenerator
 			}
 			// Picks the first font in list order whose name starts with the typed text, ignoring
 			// case.
-			var fonts = (from f in FontListBox.Items.Cast<FontDetails>() select f);
-			var selectedFont = fonts.FirstOrDefault(font => font.FontName.StartsWith(text, StringComparison.OrdinalIgnoreCase));
+			var selectedFont = FontListBox.Items.Cast<FontDetails>().FirstOrDefault(font => font.FontName.StartsWith(text, StringComparison.OrdinalIgnoreCase));
 			if (selectedFont == null)
 			{
 				return;
@@ -253,14 +251,13 @@ namespace VisualisationGenerator
 				return;
 			}
 			// Any sender other than the style box is treated as the size box.
-			var effectedListBox = textBox.Name == FontStyleTextBox.Name ? FontStyleListBox : FontSizeListBox;
-			var strings = (from s in effectedListBox.Items.Cast<string>() select s);
-			var selectedCharacteristic = strings.FirstOrDefault(style => style.StartsWith(text, StringComparison.OrdinalIgnoreCase));
+			var affectedListBox = textBox.Name == FontStyleTextBox.Name ? FontStyleListBox : FontSizeListBox;
+			var selectedCharacteristic = affectedListBox.Items.Cast<string>().FirstOrDefault(style => style.StartsWith(text, StringComparison.OrdinalIgnoreCase));
 			if (selectedCharacteristic == null)
 			{
 				return;
 			}
-			effectedListBox.SelectedItem = selectedCharacteristic;
+			affectedListBox.SelectedItem = selectedCharacteristic;
 			textBox.Text = selectedCharacteristic;
 			UpdateSampleText();
 			textBox.Select(text.Length, selectedCharacteristic.Length);
