@@ -298,10 +298,9 @@ namespace VisualisationGenerator
         {
             var hook = new CodesysHookImplementation();
             var programmers = hook.GetAllProgrammers();
-            // Only programmers with at least one segment item type are offered, and entries whose
-            // object is not an IProgrammerDefinition are dropped. This order is the subcommand and
-            // batch index order.
-            return programmers.Select(meta => meta.Object as IProgrammerDefinition).Where(prog => null != prog).Where(prog => prog.SegmentItemTypeDefinitions.Count > 0).Select(prog => prog.ProgrammerName);
+            // Only programmers with at least one segment item type are offered. This order is the
+            // subcommand and batch index order.
+            return programmers.Select(meta => meta.Object as IProgrammerDefinition).Where(prog => prog.SegmentItemTypeDefinitions.Count > 0).Select(prog => prog.ProgrammerName);
         }
 
         /// <summary>
